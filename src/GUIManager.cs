@@ -311,10 +311,8 @@ public class GUIManager : MonoBehaviour
 		showGUI = false;
 		// True only when the last level is completed, which is when the rate button shows.
 		finishedGame = (Application.loadedLevel >= maxLevelIdx && completed);
-		// isPassed is never set back to false here, so a completed finish stays "passed" for this
-		// object.
-		if(completed)
-			isPassed = true;
+		// Set on every finish, so a failed run after a passed one and a restart shows as failed.
+		isPassed = completed;
 		
 		remTime = timeManager.CalculateRemTime();
 		// Counts coins in the level, not ones gathered; reaching the finish already requires every

@@ -33,7 +33,7 @@ public class LiftManager : MonoBehaviour {
 		originalAxis = startingAxis;
 		originalDir = startingDirection;
 		originalStart = startOnContact;
-		
+		CalculateDirection();
 	}
 	
 	/// <summary>

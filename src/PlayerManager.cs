@@ -101,6 +101,7 @@ public class PlayerManager : MonoBehaviour {
 			// off the ground.
 			forward.y = 0;
 			forward = forward.normalized;
+			camForward = forward;
 
 			//cameras right vector
 			Vector3 right = Camera.main.transform.right;
