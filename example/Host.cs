@@ -40,13 +40,13 @@ public static class Host
 			Engine.Frame(FrameLength);
 			break;
 		case "axis":
-			Input.axes[word[1]] = Number(word[2]);
+			Input.axes[string.Join(" ", word[1..^1])] = Number(word[^1]);
 			break;
 		case "button":
-			if (word[2] == "1")
-				Input.buttons.Add(word[1]);
+			if (word[^1] == "1")
+				Input.buttons.Add(string.Join(" ", word[1..^1]));
 			else
-				Input.buttons.Remove(word[1]);
+				Input.buttons.Remove(string.Join(" ", word[1..^1]));
 			break;
 		case "click":
 			GUI.click = new Vector3(Number(word[1]), Number(word[2]), 0);

@@ -55,7 +55,7 @@ internal static class Game
 	public static T Get<T>(string name) where T : Component => Object(name).GetComponent<T>();
 	public static Vector3 Position(string name) => Object(name).transform.position;
 	public static Vector3 Velocity => Get<Rigidbody>("Marble").velocity;
-	public static string[] Texts() => GUI.drawn.Where(d => d.kind == "label").Select(d => d.text).Distinct().ToArray();
+	public static string[] Texts() => GUI.drawn.Where(d => d.kind == "label" && d.text != "").Select(d => d.text).Distinct().ToArray();
 	public static string[] Buttons() => GUI.drawn.Where(d => d.kind == "button").Select(d => d.text).ToArray();
 	public static bool Drawn(string texture) => GUI.drawn.Any(d => d.kind == "texture" && d.text == texture);
 }
