@@ -97,6 +97,6 @@ public static class Host
 			if (drawn[i].kind != "label" || drawn[i].text != "" && (i + 1 == drawn.Count || drawn[i + 1].text != drawn[i].text))
 				Console.WriteLine($"{drawn[i].kind} \"{drawn[i].text}\" at {drawn[i].rect} {drawn[i].color}");
 		foreach (GameObject o in Engine.objects.Where(o => o.activeInHierarchy && o.GetComponent<GUITexture>() is GUITexture t && t.enabled))
-			Console.WriteLine($"guitexture \"{o.transform.parent.gameObject.name}\" at {o.GetComponent<GUITexture>().pixelInset}");
+			Console.WriteLine($"guitexture \"{o.name}\" at {o.GetComponent<GUITexture>().pixelInset}");
 	}
 }

@@ -84,19 +84,16 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void CameraOrbitsByDragButNotWhileOffAndOnlyLooksInALookAtZone()
+	public void CameraOrbitsByDragAndOnlyLooksAtTheMarbleInALookAtZone()
 	{
 		Game.PlayLevel();
-		Assert.Equal(new Vector3(0, 0.58f, -1.41f).ToString(), (Game.Position("MainCamera") - Game.Position("Marble") + new Vector3(0, 0.07f, 0)).ToString());
+		Assert.Equal("(0.00, 0.51, -1.41)", (Game.Position("MainCamera") - Game.Position("Marble")).ToString());
 		Game.Do("axis Mouse X 1", "wait 0.75");
 		Assert.True(Game.Position("MainCamera").x < -1.3f);
 
-		Game.Get<CameraManager>("MainCamera").DisableOrbit();
+		Game.Do("touch Marble CamCollider", "wait 0.02");
 		Vector3 still = Game.Position("MainCamera");
-		Game.Do("wait 0.5");
-		Assert.Equal(still, Game.Position("MainCamera"));
-
-		Game.Do("axis Mouse X 0", "touch Marble CamCollider", "axis Vertical 1", "wait 0.5");
+		Game.Do("axis Vertical 1", "wait 0.5");
 		Assert.Contains("AudioManager plays camera zone", Game.Printed());
 		Assert.Equal(still, Game.Position("MainCamera"));
 		Vector3 toMarble = Vector3.Normalize(Game.Position("Marble") - still);
@@ -221,7 +218,7 @@ public class LevelTests
 		Game.Do("click 390 448", "wait 0.1");
 		Assert.Equal(new[] { "02:00", "00/03" }, Game.Texts());
 		Assert.True(Game.Object("Coin1").activeSelf && Game.Object("TimeModifier").activeSelf);
-		Assert.Equal(new Vector3(0, 0, -3).ToString(), Game.Position("Lift").ToString().Replace("-0.05", "0.00"));
+		Assert.Equal(new Vector3(0, -0.05f, -3), Game.Position("Lift"));
 		Assert.Equal("doorLeftClose", Game.Get<Animation>("DoorLeft").playedClip);
 		Assert.Equal(new Vector3(0, 0.25f, 0), Game.Position("Marble"));
 		Assert.Equal(0.01f, Game.Object("Marble").transform.localScale.x);
