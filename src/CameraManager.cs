@@ -47,8 +47,7 @@ public class CameraManager : MonoBehaviour {
 	}
 	
 	public void Finish () {
-		canOrbit = false;
-		lookAtOnly = true;
+		SwitchToLookAt();
 	}
 	
 	/// <summary>

@@ -8,13 +8,12 @@ using UnityEngine;
 public static class GameInput {
 	
 	/// <summary>
-	/// The touch's offset from the joystick's centre over half its height, or the "Vertical" axis.
+	/// The joystick's reading while it is touched, else the "Vertical" axis.
 	/// </summary>
 	public static float GetMoveAxisVertical () {
 		GUITexture joystick = TouchedTexture("MoveJoystick");
 		if (joystick) {
-			Rect inset = joystick.pixelInset;
-			return Mathf.Clamp((Input.mousePosition.y - inset.y - inset.height * 0.5f) / (inset.height * 0.5f), -1.0f, 1.0f);
+			return JoystickOffset(Input.mousePosition.y, joystick.pixelInset.y, joystick.pixelInset.height);
 		}
 		return Input.GetAxis("Vertical");
 	}
@@ -22,10 +21,16 @@ public static class GameInput {
 	public static float GetMoveAxisHorizontal () {
 		GUITexture joystick = TouchedTexture("MoveJoystick");
 		if (joystick) {
-			Rect inset = joystick.pixelInset;
-			return Mathf.Clamp((Input.mousePosition.x - inset.x - inset.width * 0.5f) / (inset.width * 0.5f), -1.0f, 1.0f);
+			return JoystickOffset(Input.mousePosition.x, joystick.pixelInset.x, joystick.pixelInset.width);
 		}
 		return Input.GetAxis("Horizontal");
+	}
+	
+	/// <summary>
+	/// The touch's offset from the joystick's centre over half its size, -1 to 1.
+	/// </summary>
+	private static float JoystickOffset (float touch, float start, float size) {
+		return Mathf.Clamp((touch - start - size * 0.5f) / (size * 0.5f), -1.0f, 1.0f);
 	}
 	
 	public static bool GetButtonJump () {

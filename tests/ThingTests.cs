@@ -138,7 +138,7 @@ public class ThingTests
 		Game.Do("wait 1");
 		float lift = Game.Position("Lift").z, marble = Game.Position("Marble").z;
 		Assert.True(lift > -2.5f);
-		Assert.Equal(marble - lift, 3, 2);
+		Assert.Equal(3, marble - lift, 2);
 
 		Game.Do("touch Lift PointerPause", "wait 1.5");
 		Assert.Equal(lift = Game.Position("Lift").z, Game.Position("Lift").z);
