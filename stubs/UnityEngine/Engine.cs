@@ -19,7 +19,6 @@ public static class Engine
 	private static Action<int> buildScene;
 	private static int frame;
 	private static float fixedTimeLeft;
-	private static readonly HashSet<MonoBehaviour> awoken = new HashSet<MonoBehaviour>(), started = new HashSet<MonoBehaviour>();
 	private static readonly List<Coroutine> coroutines = new List<Coroutine>();
 	private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
@@ -52,9 +51,10 @@ public static class Engine
 		frame++;
 		float step = Time.deltaTime = seconds * Time.timeScale;
 		Wake();
-		foreach (MonoBehaviour script in Live())
-			if (started.Add(script))
-				Call(script, "Start", null);
+		foreach (MonoBehaviour script in Live().Where(s => !s.started)) {
+			script.started = true;
+			Call(script, "Start", null);
+		}
 		for (fixedTimeLeft += step; fixedTimeLeft >= Time.fixedDeltaTime; fixedTimeLeft -= Time.fixedDeltaTime) {
 			Time.deltaTime = Time.fixedDeltaTime;
 			CallAll("FixedUpdate");
@@ -103,9 +103,10 @@ public static class Engine
 	/// <summary>Calls Awake once on each script of an active object.</summary>
 	internal static void Wake()
 	{
-		foreach (MonoBehaviour script in Live())
-			if (awoken.Add(script))
-				Call(script, "Awake", null);
+		foreach (MonoBehaviour script in Live().Where(s => !s.awoken)) {
+			script.awoken = true;
+			Call(script, "Awake", null);
+		}
 	}
 
 	private static List<MonoBehaviour> Live() =>
@@ -114,7 +115,7 @@ public static class Engine
 	private static void CallAll(string method)
 	{
 		foreach (MonoBehaviour script in Live())
-			if (started.Contains(script) && script.enabled && script.gameObject.activeInHierarchy)
+			if (script.started && script.enabled && script.gameObject.activeInHierarchy)
 				Call(script, method, null);
 	}
 

@@ -116,6 +116,8 @@ public class Behaviour : Component
 
 public class MonoBehaviour : Behaviour
 {
+	internal bool awoken, started;
+
 	/// <summary>Runs the routine to its first yield; the engine resumes it from there.</summary>
 	public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 }
