@@ -43,10 +43,11 @@ public static class Host
 			Input.axes[string.Join(" ", word[1..^1])] = Number(word[^1]);
 			break;
 		case "button":
+			string button = string.Join(" ", word[1..^1]);
 			if (word[^1] == "1")
-				Input.buttons.Add(string.Join(" ", word[1..^1]));
+				Input.buttons.Add(button);
 			else
-				Input.buttons.Remove(string.Join(" ", word[1..^1]));
+				Input.buttons.Remove(button);
 			break;
 		case "click":
 			GUI.click = new Vector3(Number(word[1]), Number(word[2]), 0);
@@ -96,7 +97,7 @@ public static class Host
 		for (int i = 0; i < drawn.Count; i++)
 			if (drawn[i].kind != "label" || drawn[i].text != "" && (i + 1 == drawn.Count || drawn[i + 1].text != drawn[i].text))
 				Console.WriteLine($"{drawn[i].kind} \"{drawn[i].text}\" at {drawn[i].rect} {drawn[i].color}");
-		foreach (GameObject o in Engine.objects.Where(o => o.activeInHierarchy && o.GetComponent<GUITexture>() is GUITexture t && t.enabled))
-			Console.WriteLine($"guitexture \"{o.name}\" at {o.GetComponent<GUITexture>().pixelInset}");
+		foreach (GUITexture texture in Engine.objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<GUITexture>()).Where(t => t != null && t.enabled))
+			Console.WriteLine($"guitexture \"{texture.name}\" at {texture.pixelInset}");
 	}
 }
