@@ -64,9 +64,9 @@ public class LiftManager : MonoBehaviour {
 			dir *= -1;
 		}
 		
-		// The step is computed once using the deltaTime at that moment and reused every physics
-		// step, so it is speed units per second only while that matches the fixed timestep.
-		dir *= Time.deltaTime;
+		// The step is computed once for the physics step it is reused on, so the lift moves speed
+		// units per second.
+		dir *= Time.fixedDeltaTime;
 		dir *= speed;
 		
 		// Motion starts only if the lift runs by itself or the marble is on it.

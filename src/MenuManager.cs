@@ -91,9 +91,9 @@ public class MenuManager : MonoBehaviour
 		// While the splash timer runs, nothing else in the menu is drawn or clickable.
 		if(galratixTimer > 0.0f)
 		{
-			// Counting in OnGUI means it counts down on every OnGUI event, not once per frame, so
-			// it ends sooner than five seconds.
-			galratixTimer -= Time.deltaTime;
+			// OnGUI runs for several events a frame; only the repaint, once a frame, counts down.
+			if(Event.current.type == EventType.Repaint)
+				galratixTimer -= Time.deltaTime;
 			
 			// This block runs once, on the call that takes the timer to zero or below.
 			if(galratixTimer <= 0.0f)

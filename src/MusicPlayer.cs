@@ -18,7 +18,7 @@ public class MusicPlayer : MonoBehaviour
 		audio.Play();
 
 		/* Attach the music player to the player */
-		GameObject playerGO = GameObject.FindGameObjectsWithTag("Player")[0];
+		GameObject playerGO = GameObject.FindWithTag("Player");
 		if(playerGO)
 		{
 			transform.parent = playerGO.transform;

@@ -19,6 +19,7 @@ public class TimeManager : MonoBehaviour {
 	private float startTime;
 	private float pauseStartTime;
 	private float pauseTime;
+	private int pauses;
 	private int startingGameTime;
 	
 	/// <summary>
@@ -97,6 +98,7 @@ public class TimeManager : MonoBehaviour {
 		canCount = false;
 		gameTime = startingGameTime;
 		pauseTime = 0.0f;
+		pauses = 0;
 		//parse new time to min/sec
 		float tmp = gameTime;
 		minutes = 0;
@@ -131,11 +133,17 @@ public class TimeManager : MonoBehaviour {
 	
 	public void PauseCounting () {
 		canCount = false;
-		pauseStartTime = Time.time;
+		if (pauses++ == 0) {
+			pauseStartTime = Time.time;
+		}
 	}
 	
 	public void ContinueCounting () {
-		// Pauses add up, so several time power-ups in one run each give back their full pause.
+		// Pauses add up, so several time power-ups in one run each give back their full pause;
+		// overlapping ones count once, and counting goes on when the last of them ends.
+		if (pauses > 0 && --pauses > 0) {
+			return;
+		}
 		pauseTime += Time.time - pauseStartTime;
 		canCount = true;
 	}

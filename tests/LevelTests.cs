@@ -9,6 +9,11 @@ public class LevelTests
 	public void LevelStartsWithMusicClockCoinsButtonsAndCountdownThenTheMarbleMoves()
 	{
 		Game.Launch();
+		GameObject lone = new GameObject("MusicPlayer");
+		lone.AddComponent<AudioSource>();
+		lone.AddComponent<MusicPlayer>().Initialize();
+		Assert.True(lone.audio.isPlaying && lone.transform.parent == null);
+		Object.Destroy(lone);
 		Game.Do("wait 5.1", "click 400 287", "click 267 152", "wait 0.1");
 		GameObject music = Game.Object("MusicPlayer(Clone)");
 		Assert.Same(Game.Object("Marble").transform, music.transform.parent);

@@ -46,3 +46,12 @@ public static class GUI
 		return onScreen;
 	}
 }
+
+public enum EventType { Repaint }
+
+/// <summary>The event OnGUI runs for: the stand-in calls OnGUI once a frame, as its repaint.</summary>
+public class Event
+{
+	public static readonly Event current = new Event();
+	public EventType type => EventType.Repaint;
+}

@@ -78,6 +78,9 @@ public sealed class GameObject : Object
 
 	public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.objects.Where(o => o.tag == tag && o.activeInHierarchy).ToArray();
 
+	/// <summary>The first active object with that tag, or null.</summary>
+	public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
+
 	/// <summary>Calls the method of that name, private ones too, on each script of an active object.</summary>
 	public void SendMessage(string methodName, object value)
 	{
