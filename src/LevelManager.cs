@@ -180,7 +180,7 @@ public class LevelManager : MonoBehaviour
 	public void DisableObject(GameObject target, float duration)
 	{
 		// The object returns after duration seconds of scaled time, so pausing delays it.
-		target.gameObject.SetActive(false);
+		target.SetActive(false);
 		StartCoroutine(EnableObject(target, duration));
 	}
 	
@@ -193,7 +193,7 @@ public class LevelManager : MonoBehaviour
 	private IEnumerator EnableObject(GameObject target, float waitTime)
 	{
 		yield return new WaitForSeconds(waitTime);
-		target.gameObject.SetActive(true);
+		target.SetActive(true);
 	}
 	
 	void Update () {}

@@ -104,7 +104,7 @@ public class MenuManager : MonoBehaviour
 				AdunionIns.Instance.ShowFullScreenAdCs("gamestart");
 			}
 	
-			GUI.DrawTexture(new Rect(0, 0, Screen.width * (1.0f), Screen.height * (1.0f)), unityBlackScreen);
+			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), unityBlackScreen);
 			
 			Color saved = GUI.color;
 			// Example: with 2.5 of 5 seconds left, alpha is 0.5, so the banner fades over the
@@ -112,7 +112,7 @@ public class MenuManager : MonoBehaviour
 			float alpha = (GAME_DRAW_GALRATIX_TIMER > 0.0f) ? galratixTimer / GAME_DRAW_GALRATIX_TIMER : 1.0f;
 			GUI.color = new Color(saved.r, saved.g, saved.b, alpha);
 			
-			GUI.DrawTexture(new Rect(0, 0, Screen.width * (1.0f), Screen.height * (1.0f)), unityGalraTixBanner);
+			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), unityGalraTixBanner);
 			
 			GUI.color = saved;
 			

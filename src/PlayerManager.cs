@@ -332,19 +332,19 @@ public class PlayerManager : MonoBehaviour {
 				StartCoroutine(timeManager.TimeModifier());
 			} else if (other.transform.name == "ExtraSpeed") {
 				powerUpState = PowerUpState.speed;
-				levelManager.DisableObject(other.gameObject.gameObject, 10.0f);
+				levelManager.DisableObject(other.gameObject, 10.0f);
 				guiManager.powerUp = "Speed";
 			} else if (other.transform.name == "ExtraJump") {
 				powerUpState = PowerUpState.jump;
-				levelManager.DisableObject(other.gameObject.gameObject, 10.0f);
+				levelManager.DisableObject(other.gameObject, 10.0f);
 				guiManager.powerUp = "Jump";
 			} else if (other.transform.name == "AntiRecoil") {
 				powerUpState = PowerUpState.antiRecoil;
-				levelManager.DisableObject(other.gameObject.gameObject, 10.0f);
+				levelManager.DisableObject(other.gameObject, 10.0f);
 				guiManager.powerUp = "Recoil";
 			} else if (other.transform.name == "Bouncer") {
 				powerUpState = PowerUpState.bouncer;
-				levelManager.DisableObject(other.gameObject.gameObject, 10.0f);
+				levelManager.DisableObject(other.gameObject, 10.0f);
 				guiManager.powerUp = "Bounce";
 			}		
 		}

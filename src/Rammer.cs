@@ -31,7 +31,7 @@ public class Rammer : MonoBehaviour {
 		
 		
 		//determine wich collider is acitve
-		if(lastOffset*1.0f > offset) {
+		if(lastOffset > offset) {
 			//back
 			colliderFront.collider.isTrigger = false;
 			colliderBack.collider.isTrigger = true;

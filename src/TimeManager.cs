@@ -35,7 +35,7 @@ public class TimeManager : MonoBehaviour {
 			minutes += 1;
 			tmp -= 60;		
 		}
-		seconds = Mathf.CeilToInt ((float) tmp);
+		seconds = Mathf.CeilToInt (tmp);
 		
 		if(minutes < 10) {
 			minutesS = "0"+ minutes;

@@ -51,7 +51,6 @@ public sealed class GameObject : Object
 		Engine.objects.Add(this);
 	}
 
-	public GameObject gameObject => this;
 	public bool activeSelf => active;
 	public bool activeInHierarchy => active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
