@@ -342,9 +342,7 @@ public class GUIManager : MonoBehaviour
 	
 	private void DrawOutline(Rect position, string text, GUIStyle style, Color outColor, Color inColor) 
 	{
-		// GUIStyle is a class, so this copy and the restore below refer to the same object, and
-		// the style keeps inColor after the call.
-		GUIStyle backupStyle = style;
+		// The style is changed in place, so it keeps inColor after the call.
 		style.normal.textColor = outColor;
 		
 		// Draws the text shifted one unit left, right, up and down in outColor, then in the centre
@@ -362,8 +360,6 @@ public class GUIManager : MonoBehaviour
 		
 		style.normal.textColor = inColor;
 		GUI.Label(position, text, style);
-		
-		style = backupStyle;
 	}
 	
 	private void RefreshGameButtons()

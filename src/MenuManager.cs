@@ -344,7 +344,6 @@ public class MenuManager : MonoBehaviour
 	/// </summary>
 	private void DrawOutline(Rect position, string text, GUIStyle style, Color outColor, Color inColor) 
 	{
-		GUIStyle backupStyle = style;
 		style.normal.textColor = outColor;
 		
 		position.x--;
@@ -360,7 +359,5 @@ public class MenuManager : MonoBehaviour
 		
 		style.normal.textColor = inColor;
 		GUI.Label(position, text, style);
-		
-		style = backupStyle;
 	}
 }
