@@ -20,7 +20,7 @@ public class LiftManager : MonoBehaviour {
 	
 	private bool canMove = false;
 	private bool hasMarble = false;
-	private Vector3 starP;
+	private Vector3 startPosition;
 	public Vector3 dir;
 	
 	//original values
@@ -29,7 +29,7 @@ public class LiftManager : MonoBehaviour {
 	private bool originalStart;
 	
 	public void Start () {
-		starP = transform.position;
+		startPosition = transform.position;
 		originalAxis = startingAxis;
 		originalDir = startingDirection;
 		originalStart = startOnContact;
@@ -96,7 +96,7 @@ public class LiftManager : MonoBehaviour {
 	public void Reset () {
 		canMove = false;
 		hasMarble = false;
-		transform.position = starP;
+		transform.position = startPosition;
 		startingAxis = originalAxis;
 		startingDirection = originalDir;
 		startOnContact = originalStart;

@@ -228,12 +228,12 @@ public class PlayerManager : MonoBehaviour {
 			guiManager.powerUp = string.Empty;
 			
 			// The current drag is saved so NormalBounce can restore it after five seconds.
-			float val = rigidbody.drag;
+			float drag = rigidbody.drag;
 			rigidbody.drag = 0.01f;
 			
 			gameObject.collider.material.bounceCombine = PhysicMaterialCombine.Maximum;
 			
-			StartCoroutine(NormalBounce(val));
+			StartCoroutine(NormalBounce(drag));
 			break;
 			
 		}	
@@ -500,10 +500,10 @@ public class PlayerManager : MonoBehaviour {
 		gameObject.collider.material.bounciness = 0.9f;
 	}
 	
-	private IEnumerator NormalBounce (float val) {
+	private IEnumerator NormalBounce (float drag) {
 		yield return new WaitForSeconds(5.0f);
 		gameObject.collider.material.bounceCombine = PhysicMaterialCombine.Average;
-		rigidbody.drag = val;
+		rigidbody.drag = drag;
 	}
 	
 	/// <summary>
