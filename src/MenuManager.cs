@@ -127,7 +127,7 @@ public class MenuManager : MonoBehaviour
 		Matrix4x4 backupMatrix = GUI.matrix;
 		GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, scale);
     	
-	 	GUI.DrawTexture(new Rect(0, 0, 800, 600), background);
+	 	GUI.DrawTexture(new Rect(0, 0, originalWidth, originalHeight), background);
 	   	if(showTitle)
 	   	{
 			float imageWidth = 393.75f;
